@@ -1,0 +1,46 @@
+using System.Diagnostics;
+using System.IO;
+using PdfSharp.Pdf.IO;
+using Xunit;
+
+namespace MelsaRia.IRDPrint.Tests
+{
+    /// <summary>
+    /// The jobs as a user runs them: IRDPrint.exe under mono, in the test's output folder.
+    /// </summary>
+    public class ProgramTests
+    {
+        public static string Run(string arguments)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", "IRDPrint.exe " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
+        }
+
+        private static int PdfPages(string arguments)
+        {
+            string pdf = Path.GetTempFileName();
+            Run(arguments + " --dpi 75 --outputDevice File --file " + pdf + " data/sample.x9");
+            return PdfReader.Open(pdf, PdfDocumentOpenMode.Import).PageCount;
+        }
+
+        [Fact]
+        public void IrdPrintsAFrontAndABackPageForEachBundle()
+        {
+            Assert.Equal(4, PdfPages("ird"));
+        }
+
+        [Theory]
+        [InlineData("ird --outputDevice File data/sample.x9", "ERROR: Output device requires a file.")]
+        [InlineData("ird --file x.pdf --outputDevice File IRDPrint.exe", "ERROR: IRDPrint.exe is not an X9.37 file.")]
+        public void ErrorsEndInTheUsage(string arguments, string error)
+        {
+            string output = Run(arguments);
+            Assert.Contains(error + "\n\nusage: ", output);
+        }
+    }
+}

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using PdfSharp.Pdf.IO;
 using Xunit;
 
@@ -32,6 +33,14 @@ namespace MelsaRia.IRDPrint.Tests
         public void IrdPrintsAFrontAndABackPageForEachBundle()
         {
             Assert.Equal(4, PdfPages("ird"));
+        }
+
+        [Fact]
+        public void APrinterPrintsIntoAFileAsManyPagesAsTheFileDevice()
+        {
+            string postScript = Path.GetTempFileName();
+            Run("ird --dpi 75 --outputDevice PDF --file " + postScript + " data/sample.x9");
+            Assert.Equal(PdfPages("ird"), Regex.Matches(File.ReadAllText(postScript), "^%%Page:", RegexOptions.Multiline).Count);
         }
 
         [Theory]

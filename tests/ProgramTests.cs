@@ -29,10 +29,20 @@ namespace MelsaRia.IRDPrint.Tests
             return PdfReader.Open(pdf, PdfDocumentOpenMode.Import).PageCount;
         }
 
-        [Fact]
-        public void IrdPrintsAFrontAndABackPageForEachBundle()
+        [Theory]
+        [InlineData("ird", 4)]
+        [InlineData("images --nUp 2", 6)]
+        [InlineData("rnl --creationDate 20260102 --routeNumber 011000015", 2)]
+        [InlineData("crd", 4)]
+        public void EachCommandPrintsItsPages(string arguments, int pages)
         {
-            Assert.Equal(4, PdfPages("ird"));
+            Assert.Equal(pages, PdfPages(arguments));
+        }
+
+        [Fact]
+        public void TheCanadianTransitIsBranchDashInstitution()
+        {
+            Assert.Equal("A12345D004A", new x9CRD("data/sample.x9").Transit("000412345"));
         }
 
         [Fact]
@@ -46,6 +56,7 @@ namespace MelsaRia.IRDPrint.Tests
         [Theory]
         [InlineData("ird --outputDevice File data/sample.x9", "ERROR: Output device requires a file.")]
         [InlineData("ird --file x.pdf --outputDevice File IRDPrint.exe", "ERROR: IRDPrint.exe is not an X9.37 file.")]
+        [InlineData("rnl --file x.pdf --outputDevice File data/forward.x9", "ERROR: No items to print.")]
         public void ErrorsEndInTheUsage(string arguments, string error)
         {
             string output = Run(arguments);

@@ -23,6 +23,8 @@ namespace MelsaRia.IRDPrint
 
         private List<string> m_arguments;
 
+        private List<string> m_unhandledSwitches = new List<string>();
+
         /// <summary>
         /// Runs after commands and switches are removed, so the first remaining argument is taken
         /// as the input file; any later arguments are ignored.
@@ -102,10 +104,12 @@ namespace MelsaRia.IRDPrint
                 if (nNumCharsToSkip > 0)
                 {
                     argument = argument.Substring(nNumCharsToSkip);
+                    bool bHandled = false;
                     foreach (SwitchRecord rec in m_switches)
                     {
                         if (argument == rec.Name || rec.Aliases.Contains(argument))
                         {
+                            bHandled = true;
                             // Bool switches take no value; their presence alone sets them to true.
                             if (rec.Type == typeof(bool))
                             {
@@ -169,6 +173,12 @@ namespace MelsaRia.IRDPrint
                             }
                         }
                     }
+                    // Unmatched switches stay in the list as given, so a path that starts with
+                    // '/' still reaches CheckFile.
+                    if (!bHandled)
+                    {
+                        m_unhandledSwitches.Add(m_arguments[i]);
+                    }
                 }
             }
             // Required switches are checked only when help was not requested and at least one
@@ -218,15 +228,11 @@ namespace MelsaRia.IRDPrint
         {
             get 
             {
-                return new List<string>();
+                return m_unhandledSwitches;
             }
         }
 
         public CommandLineParser(string commandLine)
-        {
-        }
-
-        public CommandLineParser(string commandLine, object classForAutoAttributes)
         {
             Command = "";
             File = "";
@@ -235,6 +241,10 @@ namespace MelsaRia.IRDPrint
             m_help.AddAlias("h");
             m_help.AddAlias("?");
             m_switches.Add(m_help);
+        }
+
+        public CommandLineParser(string commandLine, object classForAutoAttributes) : this(commandLine)
+        {
             MemberInfo[] members = classForAutoAttributes.GetType().GetMembers();
             foreach (MemberInfo memberInfo in members)
             {

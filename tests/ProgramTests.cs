@@ -11,9 +11,9 @@ namespace MelsaRia.IRDPrint.Tests
     /// </summary>
     public class ProgramTests
     {
-        public static string Run(string arguments)
+        public static string Run(string arguments, string program = "IRDPrint.exe")
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono", "IRDPrint.exe " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            ProcessStartInfo start = new ProcessStartInfo("mono", program + " " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
             using (Process process = Process.Start(start))
             {
                 string output = process.StandardOutput.ReadToEnd();

@@ -28,7 +28,7 @@ namespace MelsaRia.IRDPrint
         /// <summary>
         /// The height of the band along a front slot's bottom that holds the MICR line, in inches.
         /// </summary>
-        protected const float MicrBand = 0.625F;
+        private const float MicrBand = 0.625F;
 
         private int m_pageCount = 0;
 
@@ -123,30 +123,22 @@ namespace MelsaRia.IRDPrint
             for (int first = 0; first < items.Count; first += nUp)
             {
                 List<x9Item> sheet = items.GetRange(first, Math.Min(nUp, items.Count - first));
-                string front = DrawPage(true, graphics =>
-                {
-                    for (int k = 0; k < sheet.Count; ++k)
-                    {
-                        DrawFront(graphics, sheet[k], Slot(k));
-                    }
-                });
-                string back = DrawPage(false, graphics =>
-                {
-                    for (int k = 0; k < sheet.Count; ++k)
-                    {
-                        DrawBack(graphics, sheet[k], Slot(k));
-                    }
-                });
+                string front = DrawPage(true, graphics => DrawSheet(graphics, sheet, DrawFront));
+                string back = DrawPage(false, graphics => DrawSheet(graphics, sheet, DrawBack));
                 pages.AddRange(ReverseFrontAndBack ? new[] { back, front } : new[] { front, back });
             }
         }
 
         /// <summary>
-        /// Slot k of a sheet, with a margin, in dots.
+        /// Draws each item of the sheet into its slot k: the full width, 11/nUp in high, 11*k/nUp in
+        /// from the top, less a margin.
         /// </summary>
-        private RectangleF Slot(int k)
+        private void DrawSheet(Graphics graphics, List<x9Item> sheet, Action<Graphics, x9Item, RectangleF> draw)
         {
-            return new RectangleF(0.25F * DPI, (11F * k / nUp + 0.1F) * DPI, 8F * DPI, (11F / nUp - 0.2F) * DPI);
+            for (int k = 0; k < sheet.Count; ++k)
+            {
+                draw(graphics, sheet[k], new RectangleF(0.25F * DPI, (11F * k / nUp + 0.1F) * DPI, 8F * DPI, (11F / nUp - 0.2F) * DPI));
+            }
         }
 
         /// <summary>

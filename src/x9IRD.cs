@@ -193,10 +193,18 @@ namespace MelsaRia.IRDPrint
         {
             DrawCheckImage(graphics, item.BackImage, slot);
             string endorsement = CreatorRoutingNumber + " " + CreationDate.ToString("yyyyMMdd") + " " + item.SequenceNumber;
-            using (Font font = NewFont(0.17F, FontStyle.Bold))
+            DrawCentred(graphics, endorsement, 0.17F, Brushes.DarkBlue, slot);
+        }
+
+        /// <summary>
+        /// Draws bold text of the given em height in inches, centred in the area.
+        /// </summary>
+        private void DrawCentred(Graphics graphics, string text, float inches, Brush brush, RectangleF area)
+        {
+            using (Font font = NewFont(inches, FontStyle.Bold))
             using (StringFormat format = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
             {
-                graphics.DrawString(endorsement, font, Brushes.DarkBlue, slot, format);
+                graphics.DrawString(text, font, brush, area, format);
             }
         }
 
@@ -226,11 +234,7 @@ namespace MelsaRia.IRDPrint
                 graphics.DrawImage(image, drawn);
                 if (Void)
                 {
-                    using (Font font = NewFont(drawn.Height / 2 / DPI, FontStyle.Bold))
-                    using (StringFormat format = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
-                    {
-                        graphics.DrawString("VOID", font, Brushes.Red, drawn, format);
-                    }
+                    DrawCentred(graphics, "VOID", drawn.Height / 2 / DPI, Brushes.Red, drawn);
                 }
             }
         }

@@ -81,13 +81,13 @@ namespace MelsaRia.IRDPrint
             {
                 string argument = m_arguments[i];
                 int nNumCharsToSkip = -1;
-                // An empty-string argument throws IndexOutOfRange here, and a lone "-" throws when
-                // argument[1] is read.
+                // An empty-string argument throws IndexOutOfRange here; a lone "-" matches no
+                // switch and is left in the list.
                 if (argument[0] == '-')
                 {
                     nNumCharsToSkip = 1;
                     // "--name" skips two characters, while "-name" and "/name" skip one.
-                    if (argument[1] == '-')
+                    if (argument.Length > 1 && argument[1] == '-')
                     {
                         nNumCharsToSkip++;
                     }

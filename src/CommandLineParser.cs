@@ -337,7 +337,8 @@ namespace MelsaRia.IRDPrint
             HandleSwitches();
 
             // If there is anything left in the argument list, it's the file spec which must be last--or it is an error.
-            if (checkFile)
+            // No file is needed when help was asked for.
+            if (checkFile && (m_help.Value == null || !((bool)m_help.Value)))
             {
                 CheckFile();
             }

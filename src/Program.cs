@@ -49,7 +49,8 @@ namespace MelsaRia.IRDPrint
                 parser.AddCommand("images", "Print check images");
                 parser.AddCommand("rnl", "Print return notification letters");
                 parser.AddCommand("crd", "Print Canadian IRDs");
-                // Passing true makes Parse require a file argument after the command and switches.
+                // Passing true makes Parse require a file argument after the command and switches,
+                // unless help was asked for.
                 parser.Parse(true);
 
                 object oHelp = parser["help"];

@@ -63,5 +63,13 @@ namespace MelsaRia.IRDPrint.Tests
             string output = Run(arguments);
             Assert.Contains(error + "\n\nusage: ", output);
         }
+
+        [Fact]
+        public void HelpShowsTheUsageWithoutAFile()
+        {
+            string output = Run("ird --help");
+            Assert.StartsWith("\nusage: ", output);
+            Assert.DoesNotContain("ERROR", output);
+        }
     }
 }

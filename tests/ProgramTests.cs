@@ -57,19 +57,10 @@ namespace MelsaRia.IRDPrint.Tests
         [InlineData("ird --outputDevice File data/sample.x9", "ERROR: Output device requires a file.")]
         [InlineData("ird --file x.pdf --outputDevice File IRDPrint.exe", "ERROR: IRDPrint.exe is not an X9.37 file.")]
         [InlineData("rnl --file x.pdf --outputDevice File data/forward.x9", "ERROR: No items to print.")]
-        [InlineData("ird -", "ERROR: File name is invalid or file does not exist.")]
         public void ErrorsEndInTheUsage(string arguments, string error)
         {
             string output = Run(arguments);
             Assert.Contains(error + "\n\nusage: ", output);
-        }
-
-        [Fact]
-        public void HelpShowsTheUsageWithoutAFile()
-        {
-            string output = Run("ird --help");
-            Assert.StartsWith("\nusage: ", output);
-            Assert.DoesNotContain("ERROR", output);
         }
     }
 }

@@ -107,7 +107,6 @@ namespace MelsaRia.IRDPrint
                         // default trays; an output file is optional here.
                         if (device is x9Printer)
                         {
-                            x9Printer printer = (x9Printer)device;
                             theIRD.BackSideOffsets = new PointF(0, 0);
                             theIRD.FrontSideOffsets = new PointF(0, 0);
                             theIRD.BackSideScaling = new PointF(1.0F, 1.0F);
@@ -125,7 +124,6 @@ namespace MelsaRia.IRDPrint
                         // rejected before any work directory is created.
                         if (device is x9File)
                         {
-                            x9File fileDevice = (x9File)device;
                             if (string.IsNullOrWhiteSpace(settings.File))
                             {
                                 throw new ArgumentException("Output device requires a file.");
